@@ -112,17 +112,17 @@ namespace BradeVel.BaseClasses.EditDriver
 		protected void DDX_Combo(bool bSave, string strName, string strKey, string[] strCodes)
 		{
 			ComboBox cb = (ComboBox)ControlGet(strName);
-			int index = Array.IndexOf(strCodes, m_api[strKey]);
-			if (bSave)
+			if (!bSave)
 			{
-				if (cb.SelectedIndex >= 0)
+				int index = Array.IndexOf(strCodes, m_api[strKey]);
+				if (index >= 0)
 				{
-					m_api[strKey] = strCodes[cb.SelectedIndex];
+					cb.SelectedIndex = index;
 				}
 			}
-			else if (index >= 0)
+			else if (cb.SelectedIndex >= 0)
 			{
-				cb.SelectedIndex = index;
+				m_api[strKey] = strCodes[cb.SelectedIndex];
 			}
 		}
 
