@@ -436,6 +436,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 			}
 			SignalName dlg=new SignalName(this);
 			dlg.ShowDialog(this.FindForm());
+			dlg.Dispose();
 		}
 
 		#region Prop

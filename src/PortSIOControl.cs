@@ -113,15 +113,15 @@ namespace BradeVel.Drivers.MIT_FREQ {
 			// -------------------------------------
 			NumericUpDown udTimeout = this.ControlGet("udTimeout") as NumericUpDown;
 			// Text of four or more characters is not parsed; the last accepted value is restored
-			// instead, so entries like "1000" never reach uint.Parse. Shorter text is parsed as it
-			// stands, and a non-numeric or empty entry throws here.
+			// instead, so entries like "1000" are never parsed. Shorter text is parsed as it stands,
+			// and a non-numeric or empty entry falls back like an out-of-range one when saving.
 			if( udTimeout.Text.Length < 4 ) {
 				uint u;
-				u = uint.Parse(udTimeout.Text);
+				bool bNumber = uint.TryParse(udTimeout.Text, out u);
 				// Out-of-range timeout is only corrected when saving; on load the control keeps
 				// what it shows. The accepted range is 1 to 127, so 0 or 200 falls back to the
 				// last good value.
-				if( bSave && (u < 1 || 127 < u) ) {
+				if( bSave && (!bNumber || u < 1 || 127 < u) ) {
 					udTimeout.Text = decTimeoutOldVal.ToString();
 					udTimeout.Value = decTimeoutOldVal;
 					}
@@ -139,9 +139,9 @@ namespace BradeVel.Drivers.MIT_FREQ {
 			NumericUpDown udRetry = this.ControlGet("udRetry") as NumericUpDown;
 			if( udRetry.Text.Length < 4 ) {
 				uint u;
-				u = uint.Parse(udRetry.Text);
-				// u is unsigned, so "u < 0" never holds and only values above 255 fall back.
-				if( bSave && (u < 0 || 255 < u) ) {
+				bool bNumber = uint.TryParse(udRetry.Text, out u);
+				// u is unsigned, so "u < 0" never holds and of the numbers only those above 255 fall back.
+				if( bSave && (!bNumber || u < 0 || 255 < u) ) {
 					udRetry.Text = decRetryOldVal.ToString();
 					udRetry.Value = decRetryOldVal;
 					}
@@ -157,8 +157,8 @@ namespace BradeVel.Drivers.MIT_FREQ {
 			NumericUpDown udTxWait = this.ControlGet("udTxWait") as NumericUpDown;
 			if( udTxWait.Text.Length < 4 ) {
 				uint u;
-				u = uint.Parse(udTxWait.Text);
-				if( bSave && (u < 0 || 255 < u) ) {
+				bool bNumber = uint.TryParse(udTxWait.Text, out u);
+				if( bSave && (!bNumber || u < 0 || 255 < u) ) {
 					udTxWait.Text = decTxWaitOldVal.ToString();
 					udTxWait.Value = decTxWaitOldVal;
 					}

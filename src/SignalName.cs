@@ -289,7 +289,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 				string compareAddress = null;
 				bool bBit = false;
 				int nCount,i,j;
-				while ((s = IdentiferFile.ReadLine()) != tagPostfix)
+				while ((s = IdentiferFile.ReadLine()) != tagPostfix && s != null)
 				{
 					j=0;
 					// For each tab, 9 - (column % 9) pairs of spaces are appended to the end of
@@ -337,7 +337,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 				}
 				// The last held line is flushed, because the loop only emits it when a different
 				// prefix arrives.
-				if(controls1.BitFlag && !bBit)
+				if(controls1.BitFlag && !bBit && compareAddress != null)
 				{
 					lbSignalName.Items.Add(compareAddress);
 				}
@@ -363,6 +363,9 @@ namespace BradeVel.Drivers.MIT_FREQ
 		//選擇訊號名稱後顯示對應的訊號位置於PLC位址編輯列
 		private void lb_SelectedIndexChange(object sender, System.EventArgs e)
 		{	
+			// Nothing is selected when the list could not be loaded; the panel is left as it is.
+			if(lbSignalName.SelectedItem == null)
+				return;
 			string selectedAddress = lbSignalName.SelectedItem.ToString();
 			string strTemp;
 			if(controls1.BitFlag)
@@ -540,7 +543,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 					{
 						// During loading only the leading part of each entry is compared, so the
 						// match is a prefix match.
-						searchResult = searchResult.Substring(0, strKeyWord.Length);
+						searchResult = searchResult.Substring(0, Math.Min(strKeyWord.Length, searchResult.Length));
 					}
 					if(searchResult.IndexOf(strKeyWord) != -1)
 					{
@@ -550,7 +553,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 					if(isApsAddress == true)
 					{
-						if(apsAddress == searchResult.Substring(0, apsAddress.Length))
+						if(apsAddress == searchResult.Substring(0, Math.Min(apsAddress.Length, searchResult.Length)))
 						{
 							foundIndex = i;
 							bFoundFullyCompare = true;

@@ -75,6 +75,13 @@ namespace BradeVel.Drivers.MIT_FREQ
 				Type(sio.ControlGet("udTimeout"), "128");
 				sio.UpdateData(true);
 				Assert.Equal("127", Sio("timeout"));
+
+				// A box left empty falls back the same way.
+				Type(sio.ControlGet("udTimeout"), "");
+				Type(sio.ControlGet("udRetry"), "");
+				Type(sio.ControlGet("udTxWait"), "");
+				sio.UpdateData(true);
+				Assert.Equal(new[] { "127", "4", "0" }, new[] { Sio("timeout"), Sio("retry"), Sio("txwait") });
 			}
 		}
 	}

@@ -152,6 +152,23 @@ namespace BradeVel.Drivers.MIT_FREQ
 		}
 
 		[Fact]
+		public void Select_OnAnEmptyList_LeavesTheAddress()
+		{
+			DeviceControl device = Panel("guiworddevice", 0, "052");
+			device.path = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllText(device.path, "[P-SigData]\r\n[P-SigDataEnd]\r\n");
+			using (SignalName dlg = new SignalName(device))
+			{
+				dlg.Show();
+				Assert.Empty(List(dlg).Items);
+				Click(dlg, "btSelect");
+				Assert.False(dlg.Visible);
+			}
+			System.IO.File.Delete(device.path);
+			Assert.Equal("052", device.EditAddress.Text);
+		}
+
+		[Fact]
 		public void Search_IsCaseBlind_Wraps_AndNormalisesBitAddresses()
 		{
 			Details(Panel("guibitdevice", 2, "000.00"), dlg =>
