@@ -23,7 +23,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 		private int iWindowHeight;
 		private int iFixedDistance;
 		private System.ComponentModel.Container components;
-		private DeviceControl controls1 = new DeviceControl();
+		private DeviceControl deviceControl;
 
 		public SignalName(DeviceControl ctr)
 		{
@@ -31,12 +31,12 @@ namespace BradeVel.Drivers.MIT_FREQ
 			// Windows Form 設計工具支援的必要項
 			//
 			InitializeComponent();
-			controls1 = ctr;
+			deviceControl = ctr;
 			// The address and device type are captured before ControlInitialize, because selecting
 			// a list item there fires lb_SelectedIndexChange, which rewrites both fields. Cancel
 			// restores these captured values.
-			oldstrAddress = controls1.EditAddress.Text;
-			oldstrDeviceType = controls1.ComboDeviceType.Text;
+			oldstrAddress = deviceControl.EditAddress.Text;
+			oldstrDeviceType = deviceControl.ComboDeviceType.Text;
 			m_resxString = new System.Resources.ResourceManager(
 				"BradeVel.Drivers.MIT_FREQ.String", 
 				System.Reflection.Assembly.GetExecutingAssembly());
@@ -253,8 +253,8 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 			try
 			{
-				File.Exists(controls1.path);
-				StreamReader IdentiferFile = File.OpenText(controls1.path);
+				File.Exists(deviceControl.path);
+				StreamReader IdentiferFile = File.OpenText(deviceControl.path);
 				string s;
 
 				//tagPrefix開頭位置，tagPostfix結尾位置
@@ -263,7 +263,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 				// usLength is the number of leading characters that identify one address: 3 for
 				// "..." and P, and 4 for SL, whose entries carry the "SL" prefix.
-				switch(controls1.ComboDeviceType.Text)			//DeviceType
+				switch(deviceControl.ComboDeviceType.Text)			//DeviceType
 				{
 					case "...":
 					case "P":
@@ -301,7 +301,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							s += "  ";
 						j = nCount + 1;
 					}
-					if(!controls1.BitFlag)
+					if(!deviceControl.BitFlag)
 					{
 						// Only the first line of each run sharing the same address prefix is
 						// listed. Lines no longer than usLength are skipped.
@@ -337,19 +337,19 @@ namespace BradeVel.Drivers.MIT_FREQ
 				}
 				// The last held line is flushed, because the loop only emits it when a different
 				// prefix arrives.
-				if(controls1.BitFlag && !bBit && compareAddress != null)
+				if(deviceControl.BitFlag && !bBit && compareAddress != null)
 				{
 					lbSignalName.Items.Add(compareAddress);
 				}
 
 				IdentiferFile.Close();
 
-				string currentAddress = controls1.EditAddress.Text;
+				string currentAddress = deviceControl.EditAddress.Text;
 				// S and SL entries in the file begin with their device type, so the current
 				// address gets the same prefix to match the list text.
-				if(controls1.ComboDeviceType.Text=="S" || controls1.ComboDeviceType.Text=="SL")
+				if(deviceControl.ComboDeviceType.Text=="S" || deviceControl.ComboDeviceType.Text=="SL")
 				{
-					currentAddress = controls1.ComboDeviceType.Text + controls1.EditAddress.Text;
+					currentAddress = deviceControl.ComboDeviceType.Text + deviceControl.EditAddress.Text;
 				}
 				if(!SearchIdentifer(currentAddress, true))
 					lbSignalName.SelectedIndex = 0;
@@ -368,9 +368,9 @@ namespace BradeVel.Drivers.MIT_FREQ
 				return;
 			string selectedAddress = lbSignalName.SelectedItem.ToString();
 			string strTemp;
-			if(controls1.BitFlag)
+			if(deviceControl.BitFlag)
 			{
-				if(controls1.ComboDeviceType.Text == "..." || controls1.ComboDeviceType.Text == "P")
+				if(deviceControl.ComboDeviceType.Text == "..." || deviceControl.ComboDeviceType.Text == "P")
 				{
 					// A '.' after the address means the entry already holds a bit, as in "037.05".
 					// Otherwise bit 00 is appended, so "037 Name" gives "037.00".
@@ -379,7 +379,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 					else
 						strTemp = selectedAddress.Substring(0, 3) + ".00";
 				}
-				else if(controls1.ComboDeviceType.Text == "S")
+				else if(deviceControl.ComboDeviceType.Text == "S")
 				{
 					// The S prefix is skipped, so "S12.34 Name" gives "12.34".
 					if(selectedAddress.Substring(3, 1) == ".")
@@ -397,24 +397,24 @@ namespace BradeVel.Drivers.MIT_FREQ
 			}
 			else
 			{
-				if(controls1.ComboDeviceType.Text == "..." || controls1.ComboDeviceType.Text == "P")
+				if(deviceControl.ComboDeviceType.Text == "..." || deviceControl.ComboDeviceType.Text == "P")
 					strTemp = selectedAddress.Substring(0, 3);
-				else if(controls1.ComboDeviceType.Text == "S")
+				else if(deviceControl.ComboDeviceType.Text == "S")
 					strTemp = selectedAddress.Substring(1, 2);
 				else
 					strTemp = selectedAddress.Substring(2, 2);
 			}
-			controls1.EditAddress.Text = strTemp;
+			deviceControl.EditAddress.Text = strTemp;
 
 			//若選擇的訊號為P，且訊號號碼不為037，將DeviceType改為預設值...
-			if(controls1.ComboDeviceType.Text == "P" && strTemp.Substring(0, 3) != "037")
-				controls1.ComboDeviceType.Text = "...";
+			if(deviceControl.ComboDeviceType.Text == "P" && strTemp.Substring(0, 3) != "037")
+				deviceControl.ComboDeviceType.Text = "...";
 			//若選擇的訊號號碼為037，且為特定型號，將DeviceType改為P
-			else if((controls1.ComboDeviceType.Text == "..." && strTemp.Substring(0, 3) == "037") && (controls1.Model == 0x02 || controls1.Model== 0x06 || controls1.Model == 0x08 || controls1.Model == 0x09))
-				controls1.ComboDeviceType.Text = "P";
+			else if((deviceControl.ComboDeviceType.Text == "..." && strTemp.Substring(0, 3) == "037") && (deviceControl.Model == 0x02 || deviceControl.Model== 0x06 || deviceControl.Model == 0x08 || deviceControl.Model == 0x09))
+				deviceControl.ComboDeviceType.Text = "P";
 
-			controls1.Invalidate();
-			controls1.Update();
+			deviceControl.Invalidate();
+			deviceControl.Update();
 		}
 
 		//選定按鈕
@@ -453,10 +453,10 @@ namespace BradeVel.Drivers.MIT_FREQ
 		//取消按鈕
 		private void btCancle_Click(object sender, System.EventArgs e)
 		{
-			controls1.EditAddress.Text = oldstrAddress;
-			controls1.ComboDeviceType.Text = oldstrDeviceType;
-			controls1.Invalidate();
-			controls1.Update();
+			deviceControl.EditAddress.Text = oldstrAddress;
+			deviceControl.ComboDeviceType.Text = oldstrDeviceType;
+			deviceControl.Invalidate();
+			deviceControl.Update();
 			Close();
 		}
 
@@ -511,11 +511,11 @@ namespace BradeVel.Drivers.MIT_FREQ
 
             byte[] sspecAddress = null;
 
-			if(controls1.BitFlag && controls1.API != null)
+			if(deviceControl.BitFlag && deviceControl.API != null)
 			{
-				if(controls1.API.StringToDeviceItem(controls1.Model, strKeyWord, ref sspecAddress, controls1.BitFlag) == 0)
+				if(deviceControl.API.StringToDeviceItem(deviceControl.Model, strKeyWord, ref sspecAddress, deviceControl.BitFlag) == 0)
 				{
-					if(controls1.API.DeviceItemToString(controls1.Model, sspecAddress, ref apsAddress, controls1.BitFlag) == 0)
+					if(deviceControl.API.DeviceItemToString(deviceControl.Model, sspecAddress, ref apsAddress, deviceControl.BitFlag) == 0)
 					{
 						isApsAddress = true;
 						// A leading "P" is dropped so the normalised address matches list entries,
