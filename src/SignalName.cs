@@ -431,8 +431,8 @@ namespace BradeVel.Drivers.MIT_FREQ
 		{
 			if(tbSearch.Text.Length != 0)
 			{
-				bool bEnded = SearchIdentifer(tbSearch.Text, false);
-				if(!bEnded)
+				bool bFound = SearchIdentifer(tbSearch.Text, false);
+				if(!bFound)
 				{
 					System.Windows.Forms.MessageBox.Show(this, 
 						m_resxString.GetString("SearchNone"),
@@ -490,39 +490,39 @@ namespace BradeVel.Drivers.MIT_FREQ
 		private bool SearchIdentifer(string strKeyWord, bool bInit)
 		{
 			string searchResult;
-			int nPrevious;
-			int usSamePrefix = 0;
+			int nExamined;
+			int samePrefixIndex = 0;
 			int searchIndex;
 
 			searchIndex = -1;
 			// The search button starts after the current selection and wraps around. Loading
-			// starts at the top. nPrevious makes each item examined at most once.
+			// starts at the top. nExamined makes each item examined at most once.
 			if(!bInit)
 				searchIndex = lbSignalName.SelectedIndex;
-			nPrevious = 0;
+			nExamined = 0;
 
 			int samePrefixCount = 0;
 			int foundIndex = 0;
 
 			bool bFoundFullyCompare = false;
-			bool isApsAddress = false;
+			bool isNormalisedAddress = false;
 
-			string apsAddress = strKeyWord;
+			string normalisedAddress = strKeyWord;
 
-            byte[] sspecAddress = null;
+			byte[] deviceArray = null;
 
 			if(deviceControl.BitFlag && deviceControl.API != null)
 			{
-				if(deviceControl.API.StringToDeviceItem(deviceControl.Model, strKeyWord, ref sspecAddress, deviceControl.BitFlag) == 0)
+				if(deviceControl.API.StringToDeviceItem(deviceControl.Model, strKeyWord, ref deviceArray, deviceControl.BitFlag) == 0)
 				{
-					if(deviceControl.API.DeviceItemToString(deviceControl.Model, sspecAddress, ref apsAddress, deviceControl.BitFlag) == 0)
+					if(deviceControl.API.DeviceItemToString(deviceControl.Model, deviceArray, ref normalisedAddress, deviceControl.BitFlag) == 0)
 					{
-						isApsAddress = true;
+						isNormalisedAddress = true;
 						// A leading "P" is dropped so the normalised address matches list entries,
 						// which start with the number.
-						if(apsAddress.StartsWith("P"))
+						if(normalisedAddress.StartsWith("P"))
 						{
-							apsAddress = apsAddress.Substring(1, apsAddress.Length - 1);
+							normalisedAddress = normalisedAddress.Substring(1, normalisedAddress.Length - 1);
 						}
 					}
 				}
@@ -531,10 +531,10 @@ namespace BradeVel.Drivers.MIT_FREQ
 			do
 			{
 				for(int i = searchIndex + 1;
-					i < lbSignalName.Items.Count && nPrevious <lbSignalName.Items.Count;
+					i < lbSignalName.Items.Count && nExamined <lbSignalName.Items.Count;
 					i++)
 				{
-					nPrevious++;
+					nExamined++;
 					searchResult=lbSignalName.Items[i].ToString();
 					//將searchResult及strkeyWord內的英文大寫 & 比對(不分大小寫搜尋)
 					searchResult = searchResult.ToUpper();
@@ -551,22 +551,22 @@ namespace BradeVel.Drivers.MIT_FREQ
 						return true;
 					}
 
-					if(isApsAddress == true)
+					if(isNormalisedAddress == true)
 					{
-						if(apsAddress == searchResult.Substring(0, Math.Min(apsAddress.Length, searchResult.Length)))
+						if(normalisedAddress == searchResult.Substring(0, Math.Min(normalisedAddress.Length, searchResult.Length)))
 						{
 							foundIndex = i;
 							bFoundFullyCompare = true;
 						}
-						else if(apsAddress.Length >= usLength && searchResult.Length >= usLength && apsAddress.Substring(0, (int)usLength) == searchResult.Substring(0, (int)usLength))
+						else if(normalisedAddress.Length >= usLength && searchResult.Length >= usLength && normalisedAddress.Substring(0, (int)usLength) == searchResult.Substring(0, (int)usLength))
 						{
-							usSamePrefix = i;
+							samePrefixIndex = i;
 							samePrefixCount++;
 						}
 					}
 				}
 				searchIndex = -1;
-			} while(nPrevious < lbSignalName.Items.Count);
+			} while(nExamined < lbSignalName.Items.Count);
 			// A plain text match has already returned. Next comes the last entry starting with the
 			// full normalised address.
 			if(bFoundFullyCompare)
@@ -577,7 +577,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 			// A shared prefix is accepted only when exactly one entry has it.
 			if(samePrefixCount == 1)
 			{
-				lbSignalName.SetSelected(usSamePrefix, true);
+				lbSignalName.SetSelected(samePrefixIndex, true);
 				return true;
 			}
 			
