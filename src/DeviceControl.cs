@@ -234,7 +234,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							{
 								// "..." entries keep the whole formatted string in the edit box;
 								// other entries drop their prefix, so "SL12" becomes "12".
-								EditAddress.Text = strAddress.Substring(0);
+								EditAddress.Text = strAddress;
 							}
 							else
 							{
@@ -255,7 +255,6 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 					// The group picks the device kind passed to GetDefaultAddress: 0 for system, 1
 					// for bit, 2 for word.
-					btDevType = 3;
 					if(this.Group=="guidsystemdevice"){
 						btDevType = 0;
 						this.BitFlag=false;
@@ -289,7 +288,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							ComboDeviceType.Text = sep;
 							if (sep == "...")
 							{
-								EditAddress.Text = strAddress.Substring(0);
+								EditAddress.Text = strAddress;
 							}
 							else
 							{

@@ -253,7 +253,6 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 			try
 			{
-				File.Exists(deviceControl.path);
 				StreamReader IdentiferFile = File.OpenText(deviceControl.path);
 				string s;
 
@@ -305,10 +304,10 @@ namespace BradeVel.Drivers.MIT_FREQ
 					{
 						// Only the first line of each run sharing the same address prefix is
 						// listed. Lines no longer than usLength are skipped.
-						if(s.Length > usLength && s.Substring(0, (int)usLength) != compareAddress)
+						if(s.Length > usLength && s.Substring(0, usLength) != compareAddress)
 						{
 							lbSignalName.Items.Add(s);
-							compareAddress = s.Substring(0, (int)usLength);
+							compareAddress = s.Substring(0, usLength);
 						}
 					}
 					else
@@ -321,7 +320,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							compareAddress = s;
 							continue;
 						}
-						if(compareAddress.Length >= usLength && s.Length >= usLength && compareAddress.Substring(0, (int)usLength) == s.Substring(0, (int)usLength))
+						if(compareAddress.Length >= usLength && s.Length >= usLength && compareAddress.Substring(0, usLength) == s.Substring(0, usLength))
 						{
 							lbSignalName.Items.Add(s);
 							bBit = true;
@@ -558,7 +557,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							foundIndex = i;
 							bFoundFullyCompare = true;
 						}
-						else if(normalisedAddress.Length >= usLength && searchResult.Length >= usLength && normalisedAddress.Substring(0, (int)usLength) == searchResult.Substring(0, (int)usLength))
+						else if(normalisedAddress.Length >= usLength && searchResult.Length >= usLength && normalisedAddress.Substring(0, usLength) == searchResult.Substring(0, usLength))
 						{
 							samePrefixIndex = i;
 							samePrefixCount++;
@@ -599,25 +598,22 @@ namespace BradeVel.Drivers.MIT_FREQ
 		//	編輯區大小依比例變化
 		private void ReferenceSizeChange(object sender, System.EventArgs e)
 		{
-			Point p00 = this.Location;
-
-			Point p10 = new Point();
-			p10 = this.tbSearch.Location;
-			// The p00 terms cancel, so each control moves only by the size change. A window 40 px
-			// taller moves it 40 px down.
-			Point p11 = new Point(p00.X+p10.X-p00.X, p00.Y+p10.Y-p00.Y + this.Height- iWindowHeight);
+			Point p10 = this.tbSearch.Location;
+			// Each control moves only by the size change. A window 40 px taller moves it 40 px
+			// down.
+			Point p11 = new Point(p10.X, p10.Y + this.Height- iWindowHeight);
 			this.tbSearch.Location = p11;
 
 			p10 = this.btSelect.Location;
-			p11 = new Point(p00.X+p10.X-p00.X, p00.Y+p10.Y-p00.Y + this.Height- iWindowHeight);
+			p11 = new Point(p10.X, p10.Y + this.Height- iWindowHeight);
 			this.btSelect.Location = p11;
 
 			p10 = this.btSearch.Location;
-			p11 = new Point(p00.X+p10.X-p00.X + this.Width - iWindowWidth, p00.Y+p10.Y-p00.Y + this.Height- iWindowHeight);
+			p11 = new Point(p10.X + this.Width - iWindowWidth, p10.Y + this.Height- iWindowHeight);
 			this.btSearch.Location = p11;
 			
 			p10 = this.btCancle.Location;
-			p11 = new Point(p00.X+p10.X-p00.X + this.Width - iWindowWidth, p00.Y+p10.Y-p00.Y + this.Height- iWindowHeight);
+			p11 = new Point(p10.X + this.Width - iWindowWidth, p10.Y + this.Height- iWindowHeight);
 			this.btCancle.Location = p11;
 
 			this.lbSignalName.Width = this.lbSignalName.Width + this.Width - iWindowWidth;
