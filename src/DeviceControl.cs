@@ -322,7 +322,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 		// internal implementation
 
-		private enum Controller_Model : int
+		internal enum Controller_Model : int
 		{
 			FR_A700   = 0,
 			FR_F700   = 1,

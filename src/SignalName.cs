@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using System.IO;
 using System.Text;
 
+using BradeVel.BaseClasses.EditDriver;
+
 namespace BradeVel.Drivers.MIT_FREQ
 {
 	public class SignalName : System.Windows.Forms.Form
@@ -409,7 +411,11 @@ namespace BradeVel.Drivers.MIT_FREQ
 			if(deviceControl.ComboDeviceType.Text == "P" && strTemp.Substring(0, 3) != "037")
 				deviceControl.ComboDeviceType.Text = "...";
 			//若選擇的訊號號碼為037，且為特定型號，將DeviceType改為P
-			else if((deviceControl.ComboDeviceType.Text == "..." && strTemp.Substring(0, 3) == "037") && (deviceControl.Model == 0x02 || deviceControl.Model== 0x06 || deviceControl.Model == 0x08 || deviceControl.Model == 0x09))
+			else if((deviceControl.ComboDeviceType.Text == "..." && strTemp.Substring(0, 3) == "037") &&
+				(deviceControl.Model == (ushort)DeviceControl.Controller_Model.FR_E700 ||
+				deviceControl.Model == (ushort)DeviceControl.Controller_Model.FR_E500 ||
+				deviceControl.Model == (ushort)DeviceControl.Controller_Model.FR_S500 ||
+				deviceControl.Model == (ushort)DeviceControl.Controller_Model.FR_F500J))
 				deviceControl.ComboDeviceType.Text = "P";
 
 			deviceControl.Invalidate();
@@ -512,9 +518,9 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 			if(deviceControl.BitFlag && deviceControl.API != null)
 			{
-				if(deviceControl.API.StringToDeviceItem(deviceControl.Model, strKeyWord, ref deviceArray, deviceControl.BitFlag) == 0)
+				if(deviceControl.API.StringToDeviceItem(deviceControl.Model, strKeyWord, ref deviceArray, deviceControl.BitFlag) == (int)EDriverError.e_OK)
 				{
-					if(deviceControl.API.DeviceItemToString(deviceControl.Model, deviceArray, ref normalisedAddress, deviceControl.BitFlag) == 0)
+					if(deviceControl.API.DeviceItemToString(deviceControl.Model, deviceArray, ref normalisedAddress, deviceControl.BitFlag) == (int)EDriverError.e_OK)
 					{
 						isNormalisedAddress = true;
 						// A leading "P" is dropped so the normalised address matches list entries,
