@@ -202,7 +202,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 					string   strAddress;
 					byte[]   DeviceArray = null;
 					ushort   index;
-					string   sep;
+					string   strDeviceType;
 
 					strAddress = ComboDeviceType.Text + EditAddress.Text;
 
@@ -225,12 +225,12 @@ namespace BradeVel.Drivers.MIT_FREQ
 						index = DeviceArray[2];
 						index |= (ushort)(DeviceArray[3] << 8);
 
-						sep = (string)m_Tbl[(int)index];
+						strDeviceType = (string)m_Tbl[(int)index];
 
-						if ((sep != null) && sep != "")
+						if ((strDeviceType != null) && strDeviceType != "")
 						{
-							ComboDeviceType.Text = sep;
-							if (sep == "...")
+							ComboDeviceType.Text = strDeviceType;
+							if (strDeviceType == "...")
 							{
 								// "..." entries keep the whole formatted string in the edit box;
 								// other entries drop their prefix, so "SL12" becomes "12".
@@ -238,7 +238,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 							}
 							else
 							{
-								EditAddress.Text = strAddress.Substring(sep.Length);
+								EditAddress.Text = strAddress.Substring(strDeviceType.Length);
 							}
 
 							m_api["dev,address"] = strAddress;
@@ -268,31 +268,31 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 					strAddress = (string)(m_api["dev,address"]);
 
-					bool fBit1 = false;
+					bool fBit = false;
 					if(this.Group=="guibitdevice"){
-						fBit1=true;
+						fBit=true;
 					}
 					
-					if (m_api.StringToDeviceItem(usModel, strAddress, ref DeviceArray,fBit1) == (int)EDriverError.e_OK)
+					if (m_api.StringToDeviceItem(usModel, strAddress, ref DeviceArray,fBit) == (int)EDriverError.e_OK)
 					{
 						// Combo
 
-						m_api.DeviceItemToString(usModel, DeviceArray, ref strAddress, fBit1);
+						m_api.DeviceItemToString(usModel, DeviceArray, ref strAddress, fBit);
 
 						usDeviceType = DeviceArray[2];
 						usDeviceType |= (ushort)(DeviceArray[3] << 8);
-						string sep = (string)m_Tbl[(int)usDeviceType];
+						string strDeviceType = (string)m_Tbl[(int)usDeviceType];
 
-						if ((sep != null) && sep != "")
+						if ((strDeviceType != null) && strDeviceType != "")
 						{
-							ComboDeviceType.Text = sep;
-							if (sep == "...")
+							ComboDeviceType.Text = strDeviceType;
+							if (strDeviceType == "...")
 							{
 								EditAddress.Text = strAddress;
 							}
 							else
 							{
-								EditAddress.Text = strAddress.Substring(sep.Length);
+								EditAddress.Text = strAddress.Substring(strDeviceType.Length);
 							}
 							return 0;
 						}
@@ -301,7 +301,7 @@ namespace BradeVel.Drivers.MIT_FREQ
 
 					if (m_api.GetDefaultAddress(usModel, btDevType, ref DeviceArray) == (int)EDriverError.e_OK
 							&&
-							m_api.DeviceItemToString(usModel, DeviceArray, ref strAddress,fBit1) == (int)EDriverError.e_OK)
+							m_api.DeviceItemToString(usModel, DeviceArray, ref strAddress,fBit) == (int)EDriverError.e_OK)
 					{
 						m_api["dev,address"] = strAddress;
 						// Stores the default address and reruns the load path, so the combo and
@@ -423,10 +423,10 @@ namespace BradeVel.Drivers.MIT_FREQ
 			
 
 			}
-			Assembly m_assembly = Assembly.GetAssembly(this.GetType());
+			Assembly assembly = Assembly.GetAssembly(this.GetType());
 			// The path is the assembly's folder, then the "SDFDir" resource string, then the file
 			// name.
-			path = string.Format("{0}{1}", Path.GetDirectoryName(m_assembly.Location), Path.DirectorySeparatorChar);
+			path = string.Format("{0}{1}", Path.GetDirectoryName(assembly.Location), Path.DirectorySeparatorChar);
 			path = path + m_resxString.GetString("SDFDir") + FileName;
 			// If the file is missing, the user gets a warning and the dialog does not open.
 			if(File.Exists(this.path)==false) {
