@@ -16,11 +16,11 @@ namespace BradeVel.Drivers.MIT_FREQ {
 
 		// -------------------------------------------------
 
-		private decimal		decTimeoutOldVal = 3;
 		/// <summary>
 		/// Starting fallback values used before any entry has been accepted; the send delay starts
 		/// at 0.
 		/// </summary>
+		private decimal		decTimeoutOldVal = 3;
 		private decimal		decRetryOldVal = 2;
 		private decimal		decTxWaitOldVal;
 		private System.ComponentModel.IContainer components;
@@ -140,8 +140,7 @@ namespace BradeVel.Drivers.MIT_FREQ {
 			if( udRetry.Text.Length < 4 ) {
 				uint u;
 				bool bNumber = uint.TryParse(udRetry.Text, out u);
-				// u is unsigned, so "u < 0" never holds and of the numbers only those above 255 fall back.
-				if( bSave && (!bNumber || u < 0 || 255 < u) ) {
+				if( bSave && (!bNumber || 255 < u) ) {
 					udRetry.Text = decRetryOldVal.ToString();
 					udRetry.Value = decRetryOldVal;
 					}
@@ -158,7 +157,7 @@ namespace BradeVel.Drivers.MIT_FREQ {
 			if( udTxWait.Text.Length < 4 ) {
 				uint u;
 				bool bNumber = uint.TryParse(udTxWait.Text, out u);
-				if( bSave && (!bNumber || u < 0 || 255 < u) ) {
+				if( bSave && (!bNumber || 255 < u) ) {
 					udTxWait.Text = decTxWaitOldVal.ToString();
 					udTxWait.Value = decTxWaitOldVal;
 					}
